@@ -1,0 +1,13 @@
+using System.Windows;
+using Microsoft.Phone.Controls;
+
+namespace GBAEmulator
+{
+    public partial class MainPage : PhoneApplicationPage
+    {
+        public MainPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace GBAExtentionLib
+{
+    public class FileSelectorEvent : EventArgs
+    {
+        public IIsolatedStorageFile SelectedFile { get; set; }
+    }
+}

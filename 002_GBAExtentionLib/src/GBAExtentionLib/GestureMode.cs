@@ -1,0 +1,8 @@
+namespace GBAExtentionLib
+{
+    public enum GestureMode
+    {
+        Tap,
+        DoubleTap
+    };
+}

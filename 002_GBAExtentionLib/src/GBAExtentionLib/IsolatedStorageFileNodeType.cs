@@ -1,0 +1,9 @@
+namespace GBAExtentionLib
+{
+    public enum IsolatedStorageFileNodeType : int
+    {
+        NotDefined = 0,
+        Directory = 1,
+        File = 2
+    };
+}
