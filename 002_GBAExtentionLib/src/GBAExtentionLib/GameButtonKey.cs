@@ -17,6 +17,6 @@ namespace GBAExtentionLib
         RightUp = 1030,
         LeftDown = 1287,
         RightDown = 1031,
-        AB = 0x1 | 0x1,
+        AB = 256,
     };
 }
