@@ -4,8 +4,8 @@ namespace GarboDev
 {
     public class Renderer
     {
-        public const int Width = 240;
-        public const int Height = 160;
+        private const int Width = 240;
+        private const int Height = 160;
 
         public void Initialize(object data)
         {
