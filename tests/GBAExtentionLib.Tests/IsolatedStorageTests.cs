@@ -46,6 +46,7 @@ namespace GBAExtentionLib.Tests
             Assert.Equal("Games/Gba/A.gba", game.NodeElement.FullName);
             Assert.Equal("Games/Gba", game.NodeElement.RootDirectory.FullName);
             Assert.Same(gba, game.Parent);
+            Assert.Equal(new[] { "Games", "Notes.txt", "Root.gba" }, IsolatedStorageExtentions.GetFileTree("", null).Children.Select(node => node.NodeElement.Name).OrderBy(name => name));
         }
 
         [Fact]
@@ -59,6 +60,9 @@ namespace GBAExtentionLib.Tests
 
             Assert.Equal(new[] { "Games", "Games/Gba" }, directories.Select(directory => directory.FullName));
             Assert.Equal(new[] { "Games/Gba/A.gba", "Games/Gba/B.gba", "Root.gba" }, files.Select(file => file.FullName).OrderBy(name => name));
+            files.Clear();
+            IsolatedStorageExtentions.GetFile("", null, ref directories, ref files);
+            Assert.Equal(new[] { "Games/Gba/A.gba", "Games/Gba/B.gba", "Notes.txt", "Root.gba" }, files.Select(file => file.FullName).OrderBy(name => name));
         }
 
         [Fact]

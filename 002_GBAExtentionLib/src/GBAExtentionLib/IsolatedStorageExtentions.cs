@@ -27,7 +27,7 @@ namespace GBAExtentionLib
                 var directories = !string.IsNullOrWhiteSpace(root) ? storage.GetDirectoryNames(string.Format("{0}/*", root.TrimEnd('/'))) : storage.GetDirectoryNames();
                 var files = !string.IsNullOrWhiteSpace(root) ? storage.GetFileNames(string.Format("{0}/*", root.TrimEnd('/'))) : storage.GetFileNames();
 
-                fileInfos.AddRange(files.Where(file => file.EndsWith(extention.StartsWith(".") ? extention : string.Format(".{0}", extention)) || string.IsNullOrWhiteSpace(extention))
+                fileInfos.AddRange(files.Where(file => string.IsNullOrWhiteSpace(extention) || file.EndsWith(extention.StartsWith(".") ? extention : string.Format(".{0}", extention)))
                     .Select(file => new IsolatedStorageFileInfo(string.Format("{0}/{1}", root, file).TrimStart('/'))));
                 foreach (var directory in directories)
                 {
@@ -66,7 +66,7 @@ namespace GBAExtentionLib
                 }
                 foreach (var file in files)
                 {
-                    if (file.EndsWith(extention.StartsWith(".") ? extention : string.Format(".{0}", extention)) || string.IsNullOrWhiteSpace(extention))
+                    if (string.IsNullOrWhiteSpace(extention) || file.EndsWith(extention.StartsWith(".") ? extention : string.Format(".{0}", extention)))
                     {
                         var fileTree = new IsolatedStorageFileTree(ref rootTree) { NodeElement = new IsolatedStorageFileInfo(string.Format("{0}/{1}", root, file).TrimStart('/')) };
                         rootTree.AddChild(ref fileTree);
