@@ -6,26 +6,15 @@ namespace GBAExtentionLib
 {
     public class IsolatedStorageDirectoryInfo : IIsolatedStorageFile
     {
-        private IsolatedStorageDirectoryInfo _rootDirectory;
-        private string _fullName;
-        private string _parent;
-        private string _name;
-        public IsolatedStorageDirectoryInfo RootDirectory
-        { get => _rootDirectory;
-            private set => _rootDirectory = value; }
+        public IsolatedStorageDirectoryInfo RootDirectory { get; private set; }
         public bool IsInRootDirectory
         {
             get { return RootDirectory == null; }
         }
 
-        public string FullName
-        { get => _fullName;
-            private set => _fullName = value; }
-        public string Parent
-        { get => _parent;
-            private set => _parent = value; }
-        public string Name { get => _name;
-            private set => _name = value; }
+        public string FullName { get; private set; }
+        public string Parent { get; private set; }
+        public string Name { get; private set; }
 
         public IsolatedStorageDirectoryInfo(string fullName)
         {

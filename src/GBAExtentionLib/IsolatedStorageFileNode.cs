@@ -4,26 +4,19 @@ namespace GBAExtentionLib
 {
     public class IsolatedStorageFileNode
     {
-        private IIsolatedStorageFile _nodeElement;
         public IsolatedStorageFileNodeType NodeType { get {
                return this.NodeElement==null?IsolatedStorageFileNodeType.NotDefined:this.NodeElement is IsolatedStorageDirectoryInfo?IsolatedStorageFileNodeType.Directory:IsolatedStorageFileNodeType.File; 
             }
         }
 
-        public IIsolatedStorageFile NodeElement
-        { get => _nodeElement;
-            set => _nodeElement = value; }
+        public IIsolatedStorageFile NodeElement { get; set; }
 
     }
 
     public class IsolatedStorageFileTree : IsolatedStorageFileNode
     {
-        private IsolatedStorageFileTree _parent;
-        private List<IsolatedStorageFileTree> _children;
-        public IsolatedStorageFileTree Parent { get => _parent;
-            private set => _parent = value; }
-        public List<IsolatedStorageFileTree> Children { get => _children;
-            private set => _children = value; }
+        public IsolatedStorageFileTree Parent { get; private set; }
+        public List<IsolatedStorageFileTree> Children { get; private set; }
         public  bool IsRootNode
         {
             get { return this.Parent == null; }
