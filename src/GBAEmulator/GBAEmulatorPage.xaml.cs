@@ -35,7 +35,7 @@ namespace GBAEmulator
 
             SetRender();
 
-            new Thread((ThreadStart)(() =>
+            new Thread(() =>
             {
                 while (true)
                 {
@@ -49,14 +49,14 @@ namespace GBAEmulator
                         throw;
                     }
                 }
-            })).Start();
+            }).Start();
         }
 
         private void SetRender()
         {
             var isHalted = _gbaManager.Halted;
             _gbaManager.Halt();
-            _gbaManager.VideoManager.Presenter = new VideoManager.OnPresent(Render2D);
+            _gbaManager.VideoManager.Presenter = Render2D;
             var soft = new Renderer();
             soft.Initialize(null);
             _gbaManager.VideoManager.Renderer = soft;
@@ -89,12 +89,12 @@ namespace GBAEmulator
         {
             using (Stream stream = Application.GetResourceStream(new Uri("/GBAEmulator;component/Game.gba", UriKind.Relative)).Stream)
             {
-                var s = 1;
-                while (s < stream.Length)
+                var size = 1;
+                while (size < stream.Length)
                 {
-                    s <<= 1;
+                    size <<= 1;
                 }
-                var data = new byte[s];
+                var data = new byte[size];
                 stream.Read(data, 0, (int)stream.Length);
                 _gbaManager.LoadRom(data);
             }
@@ -104,12 +104,12 @@ namespace GBAEmulator
         
         private void LoadRom(Stream stream)
         {
-            var s = 1;
-            while (s < stream.Length)
+            var size = 1;
+            while (size < stream.Length)
             {
-                s <<= 1;
+                size <<= 1;
             }
-            var data = new byte[s];
+            var data = new byte[size];
             stream.Read(data, 0, (int)stream.Length);
             _gbaManager.LoadRom(data);
             _gbaManager.Resume();
@@ -199,24 +199,24 @@ namespace GBAEmulator
             if(data == null) return;
             var realData = (uint[])data;
             
-            new Thread((ThreadStart)(() =>
+            new Thread(() =>
             {
-                var dt = new int[realData.Length];
+                var pixels = new int[realData.Length];
 
                 for (var i = 0; i < realData.Length; i++)
                 {
-                    dt[i] = (int)CJToolkit.Util.ColorExtention.GetColorInteger(realData[i]);
+                    pixels[i] = (int)CJToolkit.Util.ColorExtention.GetColorInteger(realData[i]);
                 }
 
                 Dispatcher.BeginInvoke(() =>
                 {
                     var writeableBitmap = new WriteableBitmap(240, 160);
 
-                    Array.Copy(dt, writeableBitmap.Pixels, writeableBitmap.Pixels.Length);
+                    Array.Copy(pixels, writeableBitmap.Pixels, writeableBitmap.Pixels.Length);
 
                     Monitor.Source = writeableBitmap;
                 });
-            })).Start();
+            }).Start();
         }
 
         private void CheckKeyHit()
