@@ -34,20 +34,20 @@ namespace GBAExtentionLib
 
         public UInt16 GetKeyStates()
         {
-            UInt16 number = 1023;
+            UInt16 keyStates = 0x3FF;
             foreach (var button in _keyState)
             {
                 if (button.Value > 0)
                 {
-                    number &= (UInt16)~(1 << (int)button.Key);
+                    keyStates &= (UInt16)~(1 << (int)button.Key);
                 }
                 else
                 {
-                    number |= (UInt16)(1 << (int)button.Key);
+                    keyStates |= (UInt16)(1 << (int)button.Key);
                 }
             }
 
-            return number;
+            return keyStates;
         }
 
         public void PressKey(GameButtonKey button)
@@ -58,8 +58,8 @@ namespace GBAExtentionLib
             }
             else if ((short)button >= 100)
             {
-                var key1 = ((short)button & 65280) >> 8;
-                var key2 = (short)button & 255;
+                var key1 = ((short)button & 0xFF00) >> 8;
+                var key2 = (short)button & 0xFF;
                 if (_keyState.ContainsKey((Key)key1))
                     _keyState[(Key)key1]++;
                 if (_keyState.ContainsKey((Key)key2))
@@ -75,8 +75,8 @@ namespace GBAExtentionLib
             }
             else if ((short)button >= 100)
             {
-                var key1 = ((short)button & 65280) >> 8;
-                var key2 = (short)button & 255;
+                var key1 = ((short)button & 0xFF00) >> 8;
+                var key2 = (short)button & 0xFF;
                 if (_keyState.ContainsKey((Key)key1))
                     _keyState[(Key)key1]--;
                 if (_keyState.ContainsKey((Key)key2))
