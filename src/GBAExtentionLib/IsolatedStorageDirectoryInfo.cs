@@ -24,8 +24,8 @@ namespace GBAExtentionLib
                 if (storageFile.DirectoryExists(fullName))
                 {
                     this.FullName = fullName.Trim('/');
-                    var namespaces = FullName.Split('/');
-                    if (namespaces.Length < 2)
+                    var directoryPath = FullName.Split('/');
+                    if (directoryPath.Length < 2)
                     {
                         Name = FullName;
                         Parent = string.Empty;
@@ -33,10 +33,10 @@ namespace GBAExtentionLib
                     }
                     else
                     {
-                        Name = namespaces.Last();
-                        for (int i = 0; i < namespaces.Length - 1; i++)
+                        Name = directoryPath.Last();
+                        for (int i = 0; i < directoryPath.Length - 1; i++)
                         {
-                            Parent += string.Format("{0}/", namespaces[i]);
+                            Parent += string.Format("{0}/", directoryPath[i]);
                         }
                         RootDirectory = new IsolatedStorageDirectoryInfo(Parent);
                     }
